@@ -63,7 +63,7 @@ namespace PathMaker
                         }
                         break;
                     case NodeType.Smooth:
-                        if (_ControlPoint1.HasValue && _ControlPoint2.HasValue)
+                        if (_ControlPoint1.HasValue && _ControlPoint2.HasValue && _ControlPoint1 != _NodePosition)
                         {
                             // Smooth keeps ControlPoint2's own length and turns only its direction
                             // to point away from ControlPoint1.
@@ -75,9 +75,8 @@ namespace PathMaker
                                 _NodePosition.Value.X - ControlPoint1.Value.X,
                                 _NodePosition.Value.Y - ControlPoint1.Value.Y
                             );
-                            // If ControlPoint1 sits on the node the vector has zero length and
-                            // normalizing yields NaN components, which then flow into
-                            // ControlPoint2.
+                            // A ControlPoint1 on the node gives no direction, so ControlPoint2 is
+                            // then left as it is rather than normalizing a zero vector to NaN.
                             dir.Normalize();
                             _ControlPoint2 = new Point(
                                 _NodePosition.Value.X + dir.X * dist,
@@ -129,7 +128,7 @@ namespace PathMaker
                         );
                         break;
                     case NodeType.Smooth:
-                        if (!_ControlPoint1.HasValue || !_ControlPoint2.HasValue)
+                        if (!_ControlPoint1.HasValue || !_ControlPoint2.HasValue || _ControlPoint1 == _NodePosition)
                             break;
                         // Keeps ControlPoint2's length, e.g. node (0,0), ControlPoint2 at distance
                         // 5 and ControlPoint1 (-3,0) gives ControlPoint2 (5,0).
@@ -170,7 +169,7 @@ namespace PathMaker
                         );
                         break;
                     case NodeType.Smooth:
-                        if (!_ControlPoint1.HasValue || !_ControlPoint2.HasValue)
+                        if (!_ControlPoint1.HasValue || !_ControlPoint2.HasValue || _ControlPoint2 == _NodePosition)
                             break;
                         double dist = Math.Sqrt(
                             Math.Pow(_ControlPoint1.Value.X - _NodePosition.Value.X, 2) +

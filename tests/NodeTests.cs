@@ -108,6 +108,21 @@ namespace PathMaker
         }
 
         [Fact]
+        public void SmoothLeavesTheOtherHandleWhenOneSitsOnTheNode()
+        {
+            Node typed = new Node(Node.NodeType.Smooth, new Point(0, 0), new Point(0, 0), new Point(3, 4));
+            Assert.Equal(new Point(3, 4), typed.ControlPoint2);
+
+            Node first = new Node(Node.NodeType.Smooth, new Point(0, 0), new Point(-3, 0), new Point(5, 0));
+            first.ControlPoint1 = new Point(0, 0);
+            Assert.Equal(new Point(5, 0), first.ControlPoint2);
+
+            Node second = new Node(Node.NodeType.Smooth, new Point(0, 0), new Point(-3, 0), new Point(5, 0));
+            second.ControlPoint2 = new Point(0, 0);
+            Assert.Equal(new Point(-3, 0), second.ControlPoint1);
+        }
+
+        [Fact]
         public void GetPathJoinsPlainNodesWithALineInOneOpenFigure()
         {
             List<Node> nodes = new List<Node> { new Node(NP: new Point(0, 0)), new Node(NP: new Point(10, 0)) };
