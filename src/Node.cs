@@ -75,8 +75,8 @@ namespace PathMaker
                                 _NodePosition.Value.X - ControlPoint1.Value.X,
                                 _NodePosition.Value.Y - ControlPoint1.Value.Y
                             );
-                            // A ControlPoint1 on the node gives no direction, so ControlPoint2 is
-                            // then left as it is rather than normalizing a zero vector to NaN.
+                            // The guard above skips a ControlPoint1 on the node: it gives no
+                            // direction, and normalizing the zero vector would yield NaN.
                             dir.Normalize();
                             _ControlPoint2 = new Point(
                                 _NodePosition.Value.X + dir.X * dist,
